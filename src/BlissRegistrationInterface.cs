@@ -41,5 +41,8 @@ namespace BlissRegistration
 
         [DispId(11)]
         string getPortalUsers(string mode);
+
+        [DispId(12)]
+        string getKey();
     }
 }
