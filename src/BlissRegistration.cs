@@ -85,14 +85,14 @@ namespace BlissRegistration
 
         public void showPIN()
         {
-            frmPIN formInfo = new frmPIN();
-            formInfo.ShowDialog();
+            frmPIN formPIN = new frmPIN();
+            formPIN.ShowDialog();
         }
 
         public void showReferral()
         {
-            frmReferral formInfo = new frmReferral();
-            formInfo.ShowDialog();
+            frmReferral formReferral = new frmReferral();
+            formReferral.ShowDialog();
         }
 
         public string getPortalUsers(string mode)
